@@ -258,8 +258,9 @@ namespace UnityEngine
         {
             Time.time += Time.deltaTime;
             Input.released = released;
-            var due = MonoBehaviour.routines.FindAll(r => r.due <= Time.time + 0.001f);
-            MonoBehaviour.routines.RemoveAll(due.Contains);
+            Predicate<(IEnumerator routine, float due)> isDue = r => r.due <= Time.time + 0.001f;
+            var due = MonoBehaviour.routines.FindAll(isDue);
+            MonoBehaviour.routines.RemoveAll(isDue);
             due.ForEach(r => MonoBehaviour.Step(r.routine));
             lateUpdate();
         }
