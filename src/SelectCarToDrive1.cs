@@ -42,6 +42,7 @@ public class SelectCarToDrive1 : MonoBehaviour
     public GUISkin selCarSkin;
     private int selectedCarPref;
     private bool GameSettingsGUIEnabled;
+    private Coroutine carColorScriptsRun;
 
     public void OnEnable()
     {
@@ -106,7 +107,7 @@ public class SelectCarToDrive1 : MonoBehaviour
         // defaults of 1 and 10 are replaced here on every enable.
         MaxCar = LookObjects.Length - 1;
         currentCamMaxPos = MaxCar * 10;
-        StartCoroutine(ManageCarColorScripts());
+        carColorScriptsRun = StartCoroutine(ManageCarColorScripts());
         // Freezing rotation keeps physics from turning the object while LateUpdate sets its
         // rotation.
         if ((bool) rigidbody)
@@ -151,8 +152,8 @@ public class SelectCarToDrive1 : MonoBehaviour
 
     public virtual IEnumerator ManageCarColorScripts()
     {
-        // The branch is chosen from CarNum1 when the run starts. A run started before a key press
-        // still finishes with the earlier car's scripts after its waits.
+        // The branch is chosen from CarNum1 when the run starts. A new run stops the one before it,
+        // so an earlier car's scripts are not switched on after its waits.
         if (CarNum1 == 0)
         {
             // Everything is switched off, then the car's reflection is switched on 0.1 s later, so
@@ -280,7 +281,8 @@ public class SelectCarToDrive1 : MonoBehaviour
             else
             {
                 GameSettingsGUIEnabled = false;
-                StartCoroutine(ManageCarColorScripts());
+                StopCoroutine(carColorScriptsRun);
+                carColorScriptsRun = StartCoroutine(ManageCarColorScripts());
             }
         }
     }
@@ -312,7 +314,8 @@ public class SelectCarToDrive1 : MonoBehaviour
             currentCamPos = CarNum1 * 10;
         }
         ManageGuiScripts();
-        StartCoroutine(ManageCarColorScripts());
+        StopCoroutine(carColorScriptsRun);
+        carColorScriptsRun = StartCoroutine(ManageCarColorScripts());
     }
 
     public virtual void SmoothLookAtPreviousCar()
@@ -329,7 +332,8 @@ public class SelectCarToDrive1 : MonoBehaviour
             currentCamPos = CarNum1 * 10;
         }
         ManageGuiScripts();
-        StartCoroutine(ManageCarColorScripts());
+        StopCoroutine(carColorScriptsRun);
+        carColorScriptsRun = StartCoroutine(ManageCarColorScripts());
     }
 
     public SelectCarToDrive1()

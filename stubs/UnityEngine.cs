@@ -90,9 +90,15 @@ namespace UnityEngine
         // Each running coroutine with the time at which it is resumed.
         internal static readonly List<(IEnumerator routine, float due)> routines = new List<(IEnumerator, float)>();
 
-        public void StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             Step(routine);
+            return new Coroutine {routine = routine};
+        }
+
+        public void StopCoroutine(Coroutine coroutine)
+        {
+            routines.RemoveAll(r => r.routine == coroutine.routine);
         }
 
         internal static void Step(IEnumerator routine)
@@ -103,6 +109,11 @@ namespace UnityEngine
                 routines.Add((routine, Time.time + (wait != null ? wait.seconds : Time.deltaTime)));
             }
         }
+    }
+
+    public class Coroutine
+    {
+        internal IEnumerator routine;
     }
 
     public class WaitForSeconds

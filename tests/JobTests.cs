@@ -83,6 +83,9 @@ public class JobTests
         Assert.Contains("reflections 010000000 paint [Diablo] row 1 menu off prompt on", Program.Run(select, 900, KeyCode.RightArrow));
         Assert.False(select.sceneSelect.enabled || select.raceOptions.enabled || select.eliminationOptions.enabled);
         Assert.Equal(10, select.transform.position.x, 0.01);
+        // A second press within 0.1 s: the first press's run no longer switches its car's scripts on.
+        Program.Run(select, 3, KeyCode.RightArrow);
+        Assert.Contains("reflections 000100000 paint [RogueV6]", Program.Run(select, 60, KeyCode.RightArrow));
     }
 
     [Fact]
