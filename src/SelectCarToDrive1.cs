@@ -46,7 +46,7 @@ public class SelectCarToDrive1 : MonoBehaviour
 
     public void OnEnable()
     {
-        myTransform = ((Component) this).transform;
+        myTransform = transform;
         selectedCarPref = PlayerPrefs.GetInt("selectedCarPref", 0);
         orbitCamController = (OrbitCamController) gameObject.GetComponent(typeof(OrbitCamController));
         selectCarToDrive2 = (SelectCarToDrive2) gameObject.GetComponent(typeof(SelectCarToDrive2));
@@ -110,7 +110,7 @@ public class SelectCarToDrive1 : MonoBehaviour
         carColorScriptsRun = StartCoroutine(ManageCarColorScripts());
         // Freezing rotation keeps physics from turning the object while LateUpdate sets its
         // rotation.
-        if ((bool) rigidbody)
+        if (rigidbody)
         {
             rigidbody.freezeRotation = true;
         }
@@ -236,7 +236,7 @@ public class SelectCarToDrive1 : MonoBehaviour
         // A saved car index up to 8 is used here directly, so LookObjects must hold at least nine
         // entries.
         target = LookObjects[CarNum1];
-        if ((bool) target)
+        if (target)
         {
             var rotation = Quaternion.LookRotation(target.position + offset - myTransform.position);
             // Slerp moves a fraction deltaTime × damping of the remaining angle each frame. At 60
